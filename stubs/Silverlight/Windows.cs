@@ -92,8 +92,10 @@ namespace System.Windows
             Build(XElement.Load(xaml), component, component);
         }
 
-        static object Build(XElement x, object target, object component)
+        // Builds the element x, or fills target with it, joining its events to the component's methods.
+        static object Build(XElement x, object component, object target = null)
         {
+            target ??= Activator.CreateInstance(typeof(Application).Assembly.GetExportedTypes().First(t => t.Name == x.Name.LocalName));
             var type = target.GetType();
             foreach (var a in x.Attributes().Where(a => !a.IsNamespaceDeclaration))
             {
@@ -108,16 +110,13 @@ namespace System.Windows
                 if (local.Contains('.'))
                 {
                     var list = (IList)type.GetProperty(local.Split('.')[1]).GetValue(target);
-                    foreach (var item in c.Elements()) list.Add(Build(item, New(item), component));
+                    foreach (var item in c.Elements()) list.Add(Build(item, component));
                 }
-                else if (target is Panel panel) panel.Children.Add((UIElement)Build(c, New(c), component));
-                else type.GetProperty("Content").SetValue(target, Build(c, New(c), component));
+                else if (target is Panel panel) panel.Children.Add((UIElement)Build(c, component));
+                else type.GetProperty("Content").SetValue(target, Build(c, component));
             }
             return target;
         }
-
-        static object New(XElement x) =>
-            Activator.CreateInstance(typeof(Application).Assembly.GetExportedTypes().First(t => t.Name == x.Name.LocalName));
 
         static object Convert(string value, Type type) =>
             type == typeof(GridLength) ? new GridLength(double.Parse(value, CultureInfo.InvariantCulture))

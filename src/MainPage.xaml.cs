@@ -101,8 +101,9 @@ namespace Contemplate
         {
             if (UC_List.Count < MAX_TEMPLATES)
             {
-                // The number is taken before the new control joins UC_List, so it reflects slots
-                // used as of the last UpdateTemplateNumbers call.
+                // The flags are rebuilt from UC_List first, as a resize need not follow each add or
+                // remove.
+                UpdateTemplateNumbers();
                 int new_template_number = GetTemplateNumber();
                 UC_TextBox myUC_TextBox;
                 myUC_TextBox = new UC_TextBox();
@@ -146,7 +147,7 @@ namespace Contemplate
         private void scrViewer_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             // With no templates the border is hidden; the slot flags are rebuilt on every size
-            // change, which follows any add or remove.
+            // change.
             if (UC_List.Count == 0)
             {
                 ScrollViewerBorder(true);

@@ -192,7 +192,7 @@ namespace Contemplate
 
                     String template_shortcode = myUC_TextBox.tblShortCode.Text;
                     //12 is the length of "[contemplate", the beginning of the short code; the template number follows it.
-                    String template_identifier_string = myUC_TextBox.lblTemplateName.Text;
+                    String template_identifier_string = myUC_TextBox.lblTemplateName.Text.Replace(",", "");
 
                     // Only one character after "[contemplate" is read, so numbers must stay single
                     // digits; here they are 1..5.
@@ -201,7 +201,7 @@ namespace Contemplate
                     String template_type_identifier_string = template_identifier_string + template_number;
 
                     // The saved entry is label plus number, e.g. "Footer" and 3 give "Footer3",
-                    // the form the constructor parses back.
+                    // the form the constructor parses back; commas part entries, so labels lose them.
                     tp_nums = tp_nums + template_type_identifier_string + ",";
 
                     HtmlElement template_element = HtmlPage.Document.GetElementById("template" + template_number);

@@ -131,9 +131,11 @@ namespace Contemplate.Tests
         {
             Start("Header1,Footer3", ["Hi", "", "Bye"]);
             Find<CheckBox>("1/checkBox1").Raise("Click");
+            Add("A,B");
+            Find<TextBox>("2/TextBox1").Text = "x";
             Save();
             Assert.Equal("{{##off##}}Bye", Field("template3"));
-            Assert.Contains("Posted:\n  tp_nums=Header1,Footer3\n  template1=Hi\n", output.ToString().Replace("\r", ""));
+            Assert.Contains("Posted:\n  tp_nums=Header1,Footer3,AB2\n  template1=Hi\n", output.ToString().Replace("\r", ""));
             var before = new[] { Row(0), Row(1) };
             Start(Field("tp_nums"), Enumerable.Range(1, 5).Select(i => Field("template" + i)).ToArray());
             Assert.Equal(before, new[] { Row(0), Row(1) });

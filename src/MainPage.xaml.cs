@@ -83,7 +83,7 @@ namespace Contemplate
                     myUC_TextBox.lblTemplateName.Text = template_names[i].Substring(0, template_names[i].Length - 1);
                     template_numbers[number - 1] = true;
                     myUC_TextBox.tblShortCode.Text = "[contemplate" + number + "]";
-                    myUC_TextBox.TextBox1.Text = (string)template_text;
+                    myUC_TextBox.TextBox1.Text = template_text;
                     total_uc_added++;
 
                     UC_List.Add(myUC_TextBox);

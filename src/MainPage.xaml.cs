@@ -65,8 +65,7 @@ namespace Contemplate
                         continue;
 
 
-                    UC_TextBox myUC_TextBox;
-                    myUC_TextBox = new UC_TextBox();
+                    UC_TextBox myUC_TextBox = new UC_TextBox();
 
                     //Off code
                     if (template_text.Length >= 11 && template_text.Substring(0, 11) == "{{##off##}}")
@@ -105,8 +104,7 @@ namespace Contemplate
                 // remove.
                 UpdateTemplateNumbers();
                 int new_template_number = GetTemplateNumber();
-                UC_TextBox myUC_TextBox;
-                myUC_TextBox = new UC_TextBox();
+                UC_TextBox myUC_TextBox = new UC_TextBox();
                 myUC_TextBox.lblTemplateName.Text = txtOptionLabel.Text;
                 myUC_TextBox.tblShortCode.Text = "[contemplate" + new_template_number + "]";
                 total_uc_added++;

@@ -245,24 +245,22 @@ namespace Contemplate
 
         public int GetTemplateNumber()
         {
-            int assigned_template_number = 0;
             int index = 0;
 
             foreach (bool value in template_numbers)
             {
                 if (value == false)
                 {
-                    assigned_template_number = index;
                     // Slots are stored from 0 but short codes count from 1, so the first free
                     // index i gives number i+1.
-                    return assigned_template_number+1;
+                    return index+1;
                 }
                 else
                     index++;
             }
             // When every slot is used this returns 0; AddButton_Click only calls it while fewer
             // than five templates exist.
-            return assigned_template_number;
+            return 0;
         }
         public void UpdateTemplateNumbers()
         {
